@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DisableGUI : MonoBehaviour {
+
+	void Awake()
+	{
+		// Stops Unity from sending the layout pass to this behaviour's OnGUI.
+		useGUILayout = false;
+	}
+
+}
