@@ -154,6 +154,7 @@ public class JobTests : Play
 		Assert.True(hint.enabled);
 		Assert.Equal(hint.from, hint.value);
 
+		run("wait 0.1");
 		run("tap RetryButton");
 		Assert.Equal(GameManager.State.Ready, manager.getState());
 		Assert.Equal(new Vector3(0, 0, 0), car.position);

@@ -74,7 +74,11 @@ public abstract class Play
 	{
 		run("tap ReadyScreen");
 		run("wait 1");
-		TrafficCar traffic = Object.FindObjectsOfType<TrafficCar>()[0];
+		return hit(Object.FindObjectsOfType<TrafficCar>()[0]);
+	}
+
+	protected static TrafficCar hit(TrafficCar traffic)
+	{
 		place(traffic, car.position + new Vector3(-4, 0, 0));
 		for (int i = 0; i < 120 && manager.getState() == GameManager.State.Playing; i++)
 			Engine.Frame();
