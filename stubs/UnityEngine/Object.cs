@@ -62,11 +62,6 @@ namespace UnityEngine
 			get { return active; }
 		}
 
-		public bool activeInHierarchy
-		{
-			get { return inHierarchy; }
-		}
-
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public bool isKinematic;
-		public float mass = 1f;
 		public float drag;
 		[NonSerialized]
 		internal Vector3 force;
@@ -30,9 +29,11 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 
-		public Rigidbody attachedRigidbody
+		/// <summary>
+		/// The body of this object or its nearest parent that has one.
+		/// </summary>
+		internal Rigidbody body
 		{
 			get
 			{
@@ -58,7 +59,6 @@ namespace UnityEngine
 	{
 		public Transform transform;
 		public Rigidbody rigidbody;
-		public float distance;
 	}
 
 	public struct LayerMask
@@ -86,7 +86,7 @@ namespace UnityEngine
 			foreach (GameObject o in Engine.objects)
 				if (o.inHierarchy)
 					foreach (Component c in o.components)
-						if (c is SphereCollider s && s.enabled)
+						if (c is SphereCollider s)
 							list.Add(s);
 			return list;
 		}
@@ -108,12 +108,12 @@ namespace UnityEngine
 				Rigidbody r = c.GetComponent<Rigidbody>();
 				if (r == null || r.isKinematic)
 					continue;
-				r.velocity = (r.velocity + r.force * (dt / r.mass)) * Math.Max(0f, 1f - r.drag * dt);
+				r.velocity = (r.velocity + r.force * dt) * Math.Max(0f, 1f - r.drag * dt);
 				r.force = new Vector3(0, 0, 0);
 				r.transform.position = r.transform.position + r.velocity * dt;
 			}
 
-			Rigidbody[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
+			Rigidbody[] bodies = colliders.ConvertAll(c => c.body).ToArray();
 			List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
@@ -131,8 +131,8 @@ namespace UnityEngine
 					b.gameObject.SendMessage("OnTriggerEnter", a);
 					continue;
 				}
-				Rigidbody ra = a.attachedRigidbody;
-				Rigidbody rb = b.attachedRigidbody;
+				Rigidbody ra = a.body;
+				Rigidbody rb = b.body;
 				bool aMoves = ra != null && !ra.isKinematic;
 				bool bMoves = rb != null && !rb.isKinematic;
 				if (!aMoves && !bMoves)
@@ -172,7 +172,7 @@ namespace UnityEngine
 				if (distance <= maxDistance && distance < best)
 				{
 					best = distance;
-					hitInfo = new RaycastHit { transform = c.transform, rigidbody = c.attachedRigidbody, distance = distance };
+					hitInfo = new RaycastHit { transform = c.transform, rigidbody = c.body };
 				}
 			}
 			return best < float.MaxValue;

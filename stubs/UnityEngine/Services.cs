@@ -101,8 +101,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
-
 		public AudioClip(string name)
 		{
 			this.name = name;
@@ -117,7 +115,7 @@ namespace UnityEngine
 		private float playingUntil = -1f;
 
 		/// <summary>
-		/// Plays for the clip's length in game time.
+		/// A clip plays for one second of game time.
 		/// </summary>
 		public bool isPlaying
 		{
@@ -127,15 +125,14 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip != null)
-				playingUntil = Time.time + clip.length;
+				playingUntil = Time.time + 1f;
 		}
 	}
 
 	public enum LightShadows
 	{
 		None,
-		Hard,
-		Soft
+		Hard
 	}
 
 	public class Light : Behaviour
@@ -196,9 +193,7 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
