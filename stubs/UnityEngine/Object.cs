@@ -25,8 +25,10 @@ namespace UnityEngine
 		{
 			List<T> found = new List<T>();
 			foreach (GameObject o in Engine.objects)
-				if (o.inHierarchy && o.GetComponent<T>() != null)
-					found.Add(o.GetComponent<T>());
+				if (o.inHierarchy)
+					foreach (Component c in o.components)
+						if (c is T match)
+							found.Add(match);
 			return found.ToArray();
 		}
 

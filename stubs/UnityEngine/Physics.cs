@@ -80,17 +80,6 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-		private static List<SphereCollider> active()
-		{
-			List<SphereCollider> list = new List<SphereCollider>();
-			foreach (GameObject o in Engine.objects)
-				if (o.inHierarchy)
-					foreach (Component c in o.components)
-						if (c is SphereCollider s)
-							list.Add(s);
-			return list;
-		}
-
 		private static bool overlaps(SphereCollider a, Vector3 center, float radius)
 		{
 			return Vector3.Distance(a.transform.position, center) < a.radius + radius;
@@ -102,7 +91,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void step(float dt)
 		{
-			List<SphereCollider> colliders = active();
+			List<SphereCollider> colliders = new List<SphereCollider>(Object.FindObjectsOfType<SphereCollider>());
 			foreach (SphereCollider c in colliders)
 			{
 				Rigidbody r = c.GetComponent<Rigidbody>();
@@ -157,7 +146,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
 			float best = float.MaxValue;
-			foreach (SphereCollider c in active())
+			foreach (SphereCollider c in Object.FindObjectsOfType<SphereCollider>())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
@@ -180,7 +169,7 @@ namespace UnityEngine
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
-			return active().FindAll(c => overlaps(c, position, radius)).ToArray();
+			return Array.FindAll(Object.FindObjectsOfType<SphereCollider>(), c => overlaps(c, position, radius));
 		}
 	}
 }
