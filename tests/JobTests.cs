@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -297,12 +295,7 @@ public class JobTests : Play
 		Host.launch();
 		crash();
 		Assert.True(shown("WatchVideoButton"));
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		run("tap WatchVideoButton");
-		Console.SetOut(console);
-		Assert.Contains("[Unity Ads] video ad shown", output.ToString());
+		Assert.Equal("[Unity Ads] video ad shown", printed(() => run("tap WatchVideoButton")));
 		Assert.Equal("10", text("CreditsLabel"));
 		Assert.Equal(10, PlayerPrefs.GetInt("credits"));
 		Assert.False(shown("WatchVideoButton"));

@@ -52,6 +52,19 @@ public abstract class Play
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 	}
 
+	/// <summary>
+	/// What the action prints, as the ad stand-ins do.
+	/// </summary>
+	protected static string printed(System.Action action)
+	{
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.Console.SetOut(output);
+		action();
+		System.Console.SetOut(console);
+		return output.ToString().Trim();
+	}
+
 	protected static Color colour(Component c)
 	{
 		return c.renderer.materials[0].color;

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -95,16 +93,9 @@ public class RuleTests : Play
 		Host.launch();
 		ShowInterstitial ads = GameObject.Find("Ads").GetComponent<ShowInterstitial>();
 		PlayerPrefs.SetInt("ad_rotation", 12);
-		TextWriter console = Console.Out;
 		string[] said = new string[4];
 		for (int i = 0; i < said.Length; i++)
-		{
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			ads.gameRestarted();
-			said[i] = output.ToString().Trim();
-		}
-		Console.SetOut(console);
+			said[i] = printed(ads.gameRestarted);
 		Assert.Equal(new[] { "", "[Chartboost] interstitial cached at Default", "", "[Chartboost] interstitial shown at Default" }, said);
 		Assert.Equal(1, PlayerPrefs.GetInt("ad_rotation"));
 	}
