@@ -188,7 +188,7 @@ public class Spawner : MonoBehaviour {
 	}
 
 	private GameObject getSidewalk(EnvironmentPart.SidewalkType[] restrictedTypes) {
-		int rand = Random.Range (0, inactiveSidewalksPool.Count - 1);
+		int rand = Random.Range (0, inactiveSidewalksPool.Count);
 		EnvironmentPart temp = null;
 		if (restrictedTypes == null || restrictedTypes.Length == 0) {
 			temp = inactiveSidewalksPool [rand];
@@ -196,7 +196,7 @@ public class Spawner : MonoBehaviour {
 			// Redraws until the type is not restricted, so the pool needs at least one such
 			// sidewalk.
 			do {
-				rand = Random.Range (0, inactiveSidewalksPool.Count - 1);
+				rand = Random.Range (0, inactiveSidewalksPool.Count);
 				temp = inactiveSidewalksPool [rand];
 			} while(contains(restrictedTypes, temp.getSidewalkType()));
 		}

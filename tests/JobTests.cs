@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -95,6 +98,17 @@ public class JobTests : Play
 		run("wait 1");
 		Assert.False(prop.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(prop.GetComponent<AudioSource>().isPlaying);
+
+		// After an addon, the one sidewalk that takes addons is drawn even at the pool's last index.
+		Spawner spawner = Object.FindObjectsOfType<Spawner>()[0];
+		List<EnvironmentPart> pool = field<List<EnvironmentPart>>(spawner, "inactiveSidewalksPool");
+		EnvironmentPart grass = pool.First(p => p.getSidewalkType() == EnvironmentPart.SidewalkType.Grass);
+		pool.RemoveAll(p => p.getSidewalkType() != EnvironmentPart.SidewalkType.Bridge);
+		pool.Add(grass);
+		MethodInfo getSidewalk = typeof(Spawner).GetMethod("getSidewalk", BindingFlags.Instance | BindingFlags.NonPublic);
+		Task<object> drawn = Task.Run(() => getSidewalk.Invoke(spawner, new object[] { field<EnvironmentPart.SidewalkType[]>(spawner, "excluseAddonSidewalkFor") }));
+		Assert.True(drawn.Wait(5000));
+		Assert.Same(grass.gameObject, drawn.Result);
 	}
 
 	[Fact]
