@@ -168,14 +168,14 @@ public class CarsTouchSwipe : MonoBehaviour
 	private void ended()
 	{
 		// A drag of more than half a unit moves at most one car per release. A positive offset
-		// selects the previous car.
+		// selects the next car, as the right arrow does.
 		if((currentX - ((selectedCar*spaceBetweenCars))) > 0.5f)
 		{
-			selectedCar--;
+			selectedCar++;
 		}
 		else if((currentX - ((selectedCar*spaceBetweenCars))) < -0.5f)
 		{
-			selectedCar++;
+			selectedCar--;
 		}
 		moving = false;
 

@@ -201,11 +201,11 @@ public class JobTests : Play
 		Assert.Equal(1, carousel.getSelectedCarNumber());
 		Assert.False(shown("PlayButton"));
 		Assert.Equal("20c", text("UnlockButton"));
-		run("swipe -300");
+		run("swipe 300");
 		Assert.Equal("50c", text("UnlockButton"));
 		run("wait 1");
 		Assert.Equal(20f, carousel.transform.localPosition.x, 1);
-		run("swipe 300");
+		run("swipe -300");
 		run("key left");
 		Assert.Equal(0, carousel.getSelectedCarNumber());
 		Assert.True(shown("PlayButton"));
