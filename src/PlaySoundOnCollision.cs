@@ -37,12 +37,14 @@ public class PlaySoundOnCollision : MonoBehaviour
 		if (!onlyPlayer) 
 		{
 			// With onlyPlayer false, a Player hit still plays through the else branch; with
-			// onlyPlayer true, collisions never play.
+			// onlyPlayer true, only a Player hit plays.
 			if (anyCollision || c.gameObject.CompareTag("TrafficCar"))
 				source.Play();
 			else if (c.gameObject.CompareTag("Player"))
 				source.Play();
 		}
+		else if (c.gameObject.CompareTag("Player"))
+			source.Play();
 	}
 
 	/*

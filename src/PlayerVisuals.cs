@@ -38,6 +38,7 @@ public class PlayerVisuals : MonoBehaviour
 	public void enable() 
 	{
 		material.SetColor("_Color", Color.grey);
+		explode();
 		
 		if (engineSmoke == null)
 			return;
@@ -48,8 +49,6 @@ public class PlayerVisuals : MonoBehaviour
 		// Stop then Play restarts the effect from the start even if it was already running.
 		engineSmoke.Stop();
 		engineSmoke.Play();
-
-		explode();
 	}
 
 	private void explode() 
