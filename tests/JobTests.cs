@@ -68,7 +68,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Endless_road_recycles_the_oldest_piece_ahead_with_traffic_parking_trees_and_props()
+	public async Task Endless_road_recycles_the_oldest_piece_ahead_with_traffic_parking_trees_and_props()
 	{
 		Host.launch();
 		run("tap ReadyScreen");
@@ -107,8 +107,8 @@ public class JobTests : Play
 		pool.Add(grass);
 		MethodInfo getSidewalk = typeof(Spawner).GetMethod("getSidewalk", BindingFlags.Instance | BindingFlags.NonPublic);
 		Task<object> drawn = Task.Run(() => getSidewalk.Invoke(spawner, new object[] { field<EnvironmentPart.SidewalkType[]>(spawner, "excluseAddonSidewalkFor") }));
-		Assert.True(drawn.Wait(5000));
-		Assert.Same(grass.gameObject, drawn.Result);
+		Assert.Same(drawn, await Task.WhenAny(drawn, Task.Delay(5000)));
+		Assert.Same(grass.gameObject, await drawn);
 	}
 
 	[Fact]
