@@ -101,8 +101,7 @@ public class Spawner : MonoBehaviour {
 				// active.
 				lastLaneObject = activeLaneObjects.Peek ();
 
-				EnvironmentPart env = null;
-				env = getPrefab (Random.Range (0f, 100f));
+				EnvironmentPart env = getPrefab (Random.Range (0f, 100f));
 				env.getGameObject ().SetActive (true);
 				float firstLength = firstLaneObject.getLength ();
 				float envLength = env.getLength ();
@@ -144,7 +143,7 @@ public class Spawner : MonoBehaviour {
 		} else if (envType == EnvironmentPart.Type.Sidewalk || spawnedTrafficLanesInRow >= maxTrafficLanesInRow) {
 			// No sidewalk right after a sidewalk unless the run count has reached the maximum.
 			if ((firstLaneObject.getType () != envType && spawnedTrafficLanesInRow >= minTrafficLanesInRow) || spawnedTrafficLanesInRow >= maxTrafficLanesInRow) {
-				if (((EnvironmentPart)firstLaneObject.GetComponent<EnvironmentPart> ()).getType () != EnvironmentPart.Type.SidewalkAddon && isInRange (temp2, 0, sidewalkAddonChance)) {
+				if (firstLaneObject.GetComponent<EnvironmentPart> ().getType () != EnvironmentPart.Type.SidewalkAddon && isInRange (temp2, 0, sidewalkAddonChance)) {
 					if(contains(excluseAddonSidewalkFor, firstLaneObject.getSidewalkType())) {
 						prefab = getTrafficLane ();
 						spawnedTrafficLanesInRow = 1;

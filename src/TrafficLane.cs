@@ -122,7 +122,7 @@ public class TrafficLane : MonoBehaviour {
 						// Prespawned cars start partway into the lane, offset by (n * 2.3 + 1) * d
 						// / 5 times 0.6–1.4, where d is the center-to-end distance. With d = 10,
 						// car 0 lands 1.2–2.8 units in and car 1 lands 3.96–9.24.
-						chosenCar.getTransform ().position += (float)(this.prespawnedCars *  2.3f + 1f) *  Vector3.Distance (this.rightPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) *  (this.rightPoint.position - t.position).normalized;
+						chosenCar.getTransform ().position += (this.prespawnedCars *  2.3f + 1f) *  Vector3.Distance (this.rightPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) *  (this.rightPoint.position - t.position).normalized;
 						this.prespawnedCars += 1;
 						// prespawnCarsAmount must be at least 1, or the count never matches and
 						// prespawning never ends.
@@ -137,7 +137,7 @@ public class TrafficLane : MonoBehaviour {
 				} else {
 					chosenCar.getTransform ().position = this.rightPoint.position;
 					if (prespawnCar) {
-						chosenCar.getTransform ().position += (float)(this.prespawnedCars *  2.3f + 1f) *  Vector3.Distance (this.leftPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) * (this.leftPoint.position - t.position).normalized;
+						chosenCar.getTransform ().position += (this.prespawnedCars *  2.3f + 1f) *  Vector3.Distance (this.leftPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) * (this.leftPoint.position - t.position).normalized;
 						this.prespawnedCars += 1;
 						if (this.prespawnedCars == this.prespawnCarsAmount) {
 							this.prespawnCar = false;
