@@ -63,10 +63,10 @@ public class GameManager : MonoBehaviour
 	{
 		state = State.Ready;
 
-		StartCoroutine("sw");
+		StartCoroutine("switchStateAtEndOfFrame");
 	}
 
-	private IEnumerator sw()
+	private IEnumerator switchStateAtEndOfFrame()
 	{
 		// Waiting until the end of the first frame lets other objects run Start before the Ready
 		// reset calls into them.
