@@ -48,10 +48,10 @@ public class Spawner : MonoBehaviour {
 
 	private CreditsObjectsSpawner creditsSpawner;
 
-	private float lastFrameTime;
+	private float lastDespawnCheckTime;
 
 	private void Start () {
-		lastFrameTime = Time.time;
+		lastDespawnCheckTime = Time.time;
 		creditsSpawner = GetComponent<CreditsObjectsSpawner> ();
 		creditsSpawner.setPlayer (player);
 		inactiveLanesPool = new List<EnvironmentPart> ();
@@ -67,15 +67,15 @@ public class Spawner : MonoBehaviour {
 
 		for (int i = 0; i < sidewalkPoolSize; i++) {
 			// Cycles through the prefabs as i modulo Length, e.g. 3 prefabs and i = 4 gives 1.
-			int ii = i - (i / (sidewalkPrefabs.Length) * sidewalkPrefabs.Length);
-			EnvironmentPart envSW = ((GameObject)Instantiate (sidewalkPrefabs [ii])).GetComponent<EnvironmentPart> ();
+			int prefabIndex = i - (i / (sidewalkPrefabs.Length) * sidewalkPrefabs.Length);
+			EnvironmentPart envSW = ((GameObject)Instantiate (sidewalkPrefabs [prefabIndex])).GetComponent<EnvironmentPart> ();
 			envSW.getGameObject ().SetActive (false);
 			inactiveSidewalksPool.Add (envSW);
 		}
 
 		for (int i = 0; i < sidewalkAddonsPoolSize; i++) {
-			int ii = i - (i / (sidewalkAddonPrefabs.Length) * sidewalkAddonPrefabs.Length);
-			EnvironmentPart envSW = ((GameObject)Instantiate (sidewalkAddonPrefabs [ii])).GetComponent<EnvironmentPart> ();
+			int prefabIndex = i - (i / (sidewalkAddonPrefabs.Length) * sidewalkAddonPrefabs.Length);
+			EnvironmentPart envSW = ((GameObject)Instantiate (sidewalkAddonPrefabs [prefabIndex])).GetComponent<EnvironmentPart> ();
 			envSW.getGameObject ().SetActive (false);
 			inactiveSidewalkAddonsPool.Add (envSW);
 		}
@@ -84,8 +84,8 @@ public class Spawner : MonoBehaviour {
 
 	private void Update () {
 		// Runs at most once per checkForDespawnInterval seconds and recycles one piece per run.
-		if (lastLaneObject != null && activeLaneObjects.Count > 0 && Time.time - lastFrameTime > (checkForDespawnInterval)) {
-			lastFrameTime = Time.time;
+		if (lastLaneObject != null && activeLaneObjects.Count > 0 && Time.time - lastDespawnCheckTime > (checkForDespawnInterval)) {
+			lastDespawnCheckTime = Time.time;
 			if (despawnDistance < Mathf.Abs (player.getTransform ().position.x - lastLaneObject.getTransform ().position.x)) {
 				EnvironmentPart last = activeLaneObjects.Dequeue ();
 				last.getGameObject ().SetActive (false);
@@ -125,10 +125,10 @@ public class Spawner : MonoBehaviour {
 	/// and a sidewalk needs minTrafficLanesInRow lanes first unless the max is hit. Every path sets
 	/// prefab.
 	/// </summary>
-	private EnvironmentPart getPrefab(float temp) {
-		EnvironmentPart.Type envType = getType (temp);
+	private EnvironmentPart getPrefab(float roll) {
+		EnvironmentPart.Type envType = getType (roll);
 		GameObject prefab = null;
-		float temp2 = Random.Range (0f, 100f);
+		float addonRoll = Random.Range (0f, 100f);
 		if (envType == EnvironmentPart.Type.TrafficLane && spawnedTrafficLanesInRow < maxTrafficLanesInRow) {
 			prefab = getTrafficLane ();
 			spawnedTrafficLanesInRow += 1;
@@ -143,7 +143,7 @@ public class Spawner : MonoBehaviour {
 		} else if (envType == EnvironmentPart.Type.Sidewalk || spawnedTrafficLanesInRow >= maxTrafficLanesInRow) {
 			// No sidewalk right after a sidewalk unless the run count has reached the maximum.
 			if ((firstLaneObject.getType () != envType && spawnedTrafficLanesInRow >= minTrafficLanesInRow) || spawnedTrafficLanesInRow >= maxTrafficLanesInRow) {
-				if (firstLaneObject.GetComponent<EnvironmentPart> ().getType () != EnvironmentPart.Type.SidewalkAddon && isInRange (temp2, 0, sidewalkAddonChance)) {
+				if (firstLaneObject.GetComponent<EnvironmentPart> ().getType () != EnvironmentPart.Type.SidewalkAddon && isInRange (addonRoll, 0, sidewalkAddonChance)) {
 					if(contains(excluseAddonSidewalkFor, firstLaneObject.getSidewalkType())) {
 						prefab = getTrafficLane ();
 						spawnedTrafficLanesInRow = 1;
@@ -231,11 +231,11 @@ public class Spawner : MonoBehaviour {
 	/// Ranges are inclusive. With 60 and 30, 0–60 is a lane, above 60 up to 90 a sidewalk, and the
 	/// rest a lane too.
 	/// </summary>
-	private EnvironmentPart.Type getType(float temp) {
-		if (isInRange (temp, 0, trafficLaneChance)) {
+	private EnvironmentPart.Type getType(float roll) {
+		if (isInRange (roll, 0, trafficLaneChance)) {
 			return EnvironmentPart.Type.TrafficLane;
 		}
-		if (isInRange (temp, trafficLaneChance, trafficLaneChance + sidewalkChance)) {
+		if (isInRange (roll, trafficLaneChance, trafficLaneChance + sidewalkChance)) {
 			return EnvironmentPart.Type.Sidewalk;
 		}
 		return EnvironmentPart.Type.TrafficLane;
