@@ -117,9 +117,9 @@ public class CarsTouchSwipe : MonoBehaviour
 			handlePlayButtonState();
 		}
 		
-		Vector3 a = transform.localPosition;
-		a.x = currentX;
-		transform.localPosition = a;
+		Vector3 carouselPos = transform.localPosition;
+		carouselPos.x = currentX;
+		transform.localPosition = carouselPos;
 		
 		foreach(Touch touch in Input.touches)
 		{
@@ -145,9 +145,9 @@ public class CarsTouchSwipe : MonoBehaviour
 		if(!moving && Mathf.Abs((selectedCar * spaceBetweenCars) - currentX) > 0.01)
 		{
 			currentX += ((selectedCar * spaceBetweenCars) - currentX) * Time.deltaTime * 20;
-			a = transform.localPosition;
-			a.x = currentX;
-			transform.localPosition = a;
+			carouselPos = transform.localPosition;
+			carouselPos.x = currentX;
+			transform.localPosition = carouselPos;
 
 			if(Mathf.Abs((selectedCar * spaceBetweenCars) - currentX) < 0.01f)
 			{
